@@ -17,6 +17,29 @@ namespace P_GUI
 			Public methods section
 		*/
 
+		/**
+		 * Summary: Shows the host's display modes and banners.
+		 * 
+		 * Arguments:
+		 *			1. ArrayList p_aScreenResolutions: The modes (PG_ScreenResolution) the host found.
+		 *			2. ArrayList p_gBannerImages: The banners (Image), shown in turn.
+		 *			3. ArrayList p_gViewTimes: Each banner's view time (int, milliseconds).
+		 **/
+		public PG_GraphicsContextConfiguration(ArrayList p_aScreenResolutions, ArrayList p_gBannerImages, ArrayList p_gViewTimes)
+		{
+			InitializeComponent();
+			m_aScreenResolutions = p_aScreenResolutions;
+			m_aSelectableScreenResolutions = new ArrayList();
+			m_gBannerImages = p_gBannerImages;
+			m_gViewTimes = p_gViewTimes;
+			FillList(0);
+
+			if (m_gBannerImages.Count > 0)
+			{
+				pictureBoxBanner.Image = (Image)m_gBannerImages[0];
+			}
+		}
+
 		public unsafe bool GetSelectedScreenResolution(PR_ScreenResolution* p_pSelectedScreenResolution, int* p_pGraphicsContext, int* p_pGraphicsDevice, int* p_pGraphicsOutput)
 		{
 			// Returns false after Abort, before Start is pressed, or when any pointer is null, and
@@ -62,6 +85,7 @@ namespace P_GUI
 		private System.Threading.Timer m_rBlendTimer;
 
 
+		private ArrayList m_aScreenResolutions;
 		private ArrayList m_gBannerImages;
 		private ArrayList m_gViewTimes;
 
@@ -407,6 +431,76 @@ namespace P_GUI
 		}
 		#endregion
 		
+		/**
+		 * Summary: Empties and disables the lists from p_iList down, and Start with them, then
+		 * fills that list with the entries that fit the choices above it and enables it. An
+		 * API, device or output name stands at the item index of its own index.
+		 * 
+		 * Arguments:
+		 *			1. int p_iList: 0 Graphics API, 1 Device, 2 Output, 3 Resolution.
+		 **/
+		void FillList(int p_iList)
+		{
+			ComboBox[] aLists = { comboBoxGraphicsAPI, comboBoxDevice, comboBoxOutput, comboBoxResolution };
+
+			for (int i = p_iList; i < aLists.Length; i++)
+			{
+				aLists[i].Items.Clear();
+				aLists[i].Enabled = false;
+			}
+			m_aSelectableScreenResolutions.Clear();
+			comboBoxAspectRatio.SelectedIndex = -1;
+			comboBoxAspectRatio.Enabled = false;
+			comboBoxAntialiasing.Enabled = false;
+
+			if (p_iList > 0 && aLists[p_iList - 1].SelectedIndex == -1)
+			{
+				return;
+			}
+			foreach (PG_ScreenResolution pScreenResolution in m_aScreenResolutions)
+			{
+				int[] aIndices = { pScreenResolution.m_iGraphicsContext, pScreenResolution.m_iGraphicsContextDevice, pScreenResolution.m_iGraphicsContextOutput };
+				string[] aNames = { pScreenResolution.m_sGraphicsContext, pScreenResolution.m_sGraphicsContextDevice, pScreenResolution.m_sGraphicsContextOutput };
+				bool bFits = true;
+
+				for (int i = 0; i < p_iList; i++)
+				{
+					bFits &= aIndices[i] == aLists[i].SelectedIndex;
+				}
+				if (!bFits)
+				{
+					continue;
+				}
+				if (p_iList == 3)
+				{
+					m_aSelectableScreenResolutions.Add(pScreenResolution);
+					comboBoxResolution.Items.Add(pScreenResolution);
+					continue;
+				}
+				while (aLists[p_iList].Items.Count <= aIndices[p_iList])
+				{
+					aLists[p_iList].Items.Add("");
+				}
+				aLists[p_iList].Items[aIndices[p_iList]] = aNames[p_iList];
+			}
+			aLists[p_iList].Enabled = true;
+		}
+
+		void comboBoxGraphicsAPI_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			FillList(1);
+		}
+
+		void comboBoxDevice_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			FillList(2);
+		}
+
+		void comboBoxOutput_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			FillList(3);
+		}
+
 		void comboBoxResolution_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			buttonOK.Enabled=true;
