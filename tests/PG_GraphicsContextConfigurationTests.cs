@@ -160,6 +160,39 @@ public unsafe class PG_GraphicsContextConfigurationTests
 	}
 
 	[Fact]
+	public void BlendDrawsTheImageAtItsShareOfOpacity()
+	{
+		PG_GraphicsContextConfiguration pDialog = Open();
+		Bitmap pTarget = new Bitmap(pDialog.Controls["pictureBoxBanner"].Width, pDialog.Controls["pictureBoxBanner"].Height);
+
+		using (Graphics rGraphics = Graphics.FromImage(pTarget))
+		{
+			rGraphics.Clear(Color.Black);
+			pDialog.BlendBetweenImages(rGraphics, Banner(Color.White), 0.25f);
+		}
+		Assert.InRange(pTarget.GetPixel(pTarget.Width / 2, pTarget.Height / 2).R, 60, 68);
+		pDialog.Close();
+	}
+
+	[Fact]
+	public void BannersTakeTurnsAndClosingStopsThem()
+	{
+		Image pSecond = Banner(Color.Blue);
+		PG_GraphicsContextConfiguration pDialog = Open(new ArrayList { Banner(Color.Red), pSecond }, 100);
+		PictureBox pBanner = (PictureBox)pDialog.Controls["pictureBoxBanner"];
+		DateTime pEnd = DateTime.Now.AddSeconds(5);
+
+		while (pBanner.Image != pSecond && DateTime.Now < pEnd)
+		{
+			Application.DoEvents();
+		}
+		Assert.Same(pSecond, pBanner.Image);
+		pDialog.Close();
+		System.Threading.Thread.Sleep(1000);
+		Application.DoEvents();
+	}
+
+	[Fact]
 	public void CopyKeepsItsTextAfterTheOriginalIsDestructed()
 	{
 		PC_String pOriginal, pCopy;

@@ -38,6 +38,10 @@ namespace P_GUI
 			{
 				pictureBoxBanner.Image = (Image)m_gBannerImages[0];
 			}
+			if (m_gBannerImages.Count > 1)
+			{
+				m_rBlendTimer = new System.Threading.Timer(BlendTimer_Tick, null, (int)m_gViewTimes[0], Timeout.Infinite);
+			}
 		}
 
 		public unsafe bool GetSelectedScreenResolution(PR_ScreenResolution* p_pSelectedScreenResolution, int* p_pGraphicsContext, int* p_pGraphicsDevice, int* p_pGraphicsOutput)
@@ -84,6 +88,9 @@ namespace P_GUI
 		private int m_iPreviousBanner;
 		private System.Threading.Timer m_rBlendTimer;
 
+
+		private const int m_iBlendSteps = 10;
+		private const int m_iBlendStepTime = 50;
 
 		private ArrayList m_aScreenResolutions;
 		private ArrayList m_gBannerImages;
@@ -151,6 +158,42 @@ namespace P_GUI
 			}
 		}
 		
+		/**
+		 * Summary: One step of the banner's turn, on a thread-pool thread: after the view time
+		 * the next banner is blended in over the last one, then shown for its own view time.
+		 **/
+		void BlendTimer_Tick(object p_pState)
+		{
+			if (m_bIsStopped)
+			{
+				return;
+			}
+			if (!m_bIsBlending)
+			{
+				m_iPreviousBanner = m_iCurrentBanner;
+				m_iCurrentBanner = (m_iCurrentBanner + 1) % m_gBannerImages.Count;
+				m_iCurrentBlendStep = 0;
+				m_bIsBlending = true;
+			}
+			m_iCurrentBlendStep++;
+
+			using (Graphics rGraphics = pictureBoxBanner.CreateGraphics())
+			{
+				BlendBetweenImages(rGraphics, (Image)m_gBannerImages[m_iPreviousBanner], 1f);
+				BlendBetweenImages(rGraphics, (Image)m_gBannerImages[m_iCurrentBanner], (float)m_iCurrentBlendStep / m_iBlendSteps);
+			}
+
+			if (m_iCurrentBlendStep < m_iBlendSteps)
+			{
+				m_rBlendTimer.Change(m_iBlendStepTime, Timeout.Infinite);
+				return;
+			}
+			m_bIsBlending = false;
+			Image pBanner = (Image)m_gBannerImages[m_iCurrentBanner];
+			BeginInvoke((MethodInvoker)delegate { pictureBoxBanner.Image = pBanner; });
+			m_rBlendTimer.Change((int)m_gViewTimes[m_iCurrentBanner], Timeout.Infinite);
+		}
+
 		void StopBannerBlending()
 		{
 			m_bIsStopped = true;
