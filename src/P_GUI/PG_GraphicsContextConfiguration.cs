@@ -145,6 +145,7 @@ namespace P_GUI
                     p_rGraphicsObject.Flush(System.Drawing.Drawing2D.FlushIntention.Sync);
 				}
 			}
+			pImageAttributes.Dispose();
 		}
 
 		/**
