@@ -2,17 +2,12 @@ using System;
 using System.Runtime.InteropServices;
 
 /**
- * Description: The module's native functions: a pause, and PC_String's copy constructor and
- * destructor. A PC_String holds at its start a pointer to its zero-terminated 8-bit characters
+ * Description: The module's native functions: PC_String's copy constructor and destructor.
+ * A PC_String holds at its start a pointer to its zero-terminated 8-bit characters
  * in unmanaged memory, or null.
 **/
 public static unsafe class Module1
 {
-	public static void Sleep(int p_iMilliseconds)
-	{
-		System.Threading.Thread.Sleep(p_iMilliseconds);
-	}
-
 	/**
 	 * Summary: Gives p_pThis its own copy of p_pOther's characters; null copies as null.
 	 **/

@@ -200,7 +200,7 @@ namespace P_GUI
 			m_bIsStopped = true;
 			// The pause gives a blend step that already passed the flag checks time to finish
 			// before the form closes.
-			Module1.Sleep(150);
+			Thread.Sleep(150);
 		}
 		
 		#region Windows Form Designer generated code
