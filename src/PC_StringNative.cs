@@ -6,12 +6,12 @@ using System.Runtime.InteropServices;
  * A PC_String holds at its start a pointer to its zero-terminated 8-bit characters
  * in unmanaged memory, or null.
 **/
-public static unsafe class Module1
+public static unsafe class PC_StringNative
 {
 	/**
 	 * Summary: Gives p_pThis its own copy of p_pOther's characters; null copies as null.
 	 **/
-	public static void ez(PC_String* p_pThis, PC_String* p_pOther)
+	public static void CopyConstruct(PC_String* p_pThis, PC_String* p_pOther)
 	{
 		byte* pOther = *(byte**)p_pOther;
 		byte* pCopy = null;
@@ -32,7 +32,7 @@ public static unsafe class Module1
 	/**
 	 * Summary: Frees p_pThis's characters and leaves its pointer null.
 	 **/
-	public static void fa(PC_String* p_pThis)
+	public static void Destruct(PC_String* p_pThis)
 	{
 		Marshal.FreeHGlobal(*(IntPtr*)p_pThis);
 		*(IntPtr*)p_pThis = IntPtr.Zero;
