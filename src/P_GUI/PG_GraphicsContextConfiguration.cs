@@ -123,12 +123,12 @@ namespace P_GUI
 		{
 			// This is the identity matrix except for the alpha scale, so only opacity changes:
 			// 0.25 draws the image at a quarter of its opacity over what is already there.
-			float[][] t = {	new float[]{1f, 0f, 0f, 0f, 0f},
+			float[][] aMatrixItems = {	new float[]{1f, 0f, 0f, 0f, 0f},
 									new float[]{0f, 1f, 0f, 0f, 0f},
 									new float[]{0f, 0f, 1f, 0f, 0f}, 
 									new float[]{0f, 0f, 0f, p_fAlpha, 0f}, 
 									new float[]{0f, 0f, 0f, 0f, 1f}};
-			ColorMatrix pColorMatrix = new ColorMatrix(t);
+			ColorMatrix pColorMatrix = new ColorMatrix(aMatrixItems);
 			ImageAttributes pImageAttributes = new ImageAttributes();
 			pImageAttributes.SetColorMatrix(pColorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
